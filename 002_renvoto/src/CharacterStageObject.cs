@@ -12,6 +12,12 @@ namespace renvoto
     abstract class CharacterStageObject : IStageObject
     {
         const double MAX_SPEED_Y = 100;
+        protected const int KEY_UP = (int)MainForm.KEYBOARD.Up;
+        protected const int KEY_DOWN = (int)MainForm.KEYBOARD.Down;
+        protected const int KEY_LEFT = (int)MainForm.KEYBOARD.Left;
+        protected const int KEY_RIGHT = (int)MainForm.KEYBOARD.Right;
+        protected const int KEY_Z = (int)MainForm.KEYBOARD.Z;
+        protected const int KEY_SPACE = (int)MainForm.KEYBOARD.X;
         protected double speedX = 0;
         protected double speedY = 0;
 

@@ -64,6 +64,6 @@ namespace renvoto
         /// <param name="type">The signal type</param>
         /// <param name="arg1">The arg1 of the signal</param>
         /// <param name="arg2">The arg2 of the signal</param>
-        void SignalProc(SignalType type, int arg1, int arg2);
+        void SignalProc(SignalType type, int arg1, int arg2 = 0);
     }
 }

@@ -20,7 +20,7 @@ namespace renvoto
         {
             // Every file in the imgs folder next to the executable is loaded once at start. The
             // key is the file name with its extension.
-            IMG_DIR = Application.StartupPath + "\\imgs";
+            IMG_DIR = System.IO.Path.Combine(Application.StartupPath, "imgs");
             buf = new Dictionary<string, Bitmap>();
             if(System.IO.Directory.Exists(IMG_DIR))
             {
@@ -29,7 +29,7 @@ namespace renvoto
                 {
                     try
                     {
-                        string fn_ = fn.Substring(fn.LastIndexOf("\\") + 1);
+                        string fn_ = System.IO.Path.GetFileName(fn);
                         Bitmap bitmap = new Bitmap(fn);
                         buf.Add(fn_, bitmap);
                     }catch(Exception)

@@ -12,6 +12,7 @@ namespace renvoto
     /// </summary>
     abstract class ItemStageObject : IStageObject
     {
+        protected const int KEY_DOWN = (int)MainForm.KEYBOARD.Down;
         protected Bitmap image;
         protected Stage owner;
 

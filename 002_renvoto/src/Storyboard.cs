@@ -5,22 +5,6 @@ using System.Linq;
 namespace renvoto
 {
     /// <summary>
-    /// 画面準備が完了したときに情報を通知するイベントハンドラ。
-    /// </summary>
-    delegate void StoryEndedEventHandler(IStoryboard instance);
-
-    interface IStoryboard
-    {
-        // プロシージャを走らせる。
-        void Run();
-
-        /// <summary>
-        /// 画面準備が完了したときに発生するイベント。
-        /// </summary>
-        event StoryEndedEventHandler OnStoryEnded;
-    }
-
-    /// <summary>
     /// Runs child storyboards one after another, starting the next when the previous one raises
     /// OnStoryEnded.
     /// </summary>
