@@ -17,6 +17,8 @@ namespace renvoto
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            // The game starts only once the activation key passes.
+            if (new ActivationDialog().ShowDialog() != DialogResult.OK) return;
             Debug debugWindow = new Debug();
             debugWindow.Show();
 
