@@ -97,9 +97,7 @@ namespace renvoto
                             {
                                 // The directory and extension are stripped to get the stage name,
                                 // e.g. "...\stgs\abc.stg" becomes "abc".
-                                string fileName = MainForm.form.openFileDialog1.FileName;
-                                fileName = fileName.Substring(fileName.LastIndexOf('\\') + 1);
-                                fileName = fileName.Remove(fileName.LastIndexOf('.'));
+                                string fileName = System.IO.Path.GetFileNameWithoutExtension(MainForm.form.openFileDialog1.FileName);
 
                                 StageManager.RunStage(fileName);
 

@@ -13,12 +13,16 @@ namespace renvoto.Tests
     /// </summary>
     static class Game
     {
+        /// <summary>Frames enough for the wipe that every stage change starts with (26 drawn frames).</summary>
+        public const int Wipe = 30;
+
         public static MainForm Start()
         {
             if (MainForm.form != null && !MainForm.form.IsDisposed) MainForm.form.Dispose();
             var form = new MainForm();
             form.Show();
             form.start();
+            Ticks(form, Wipe);
             return form;
         }
 
