@@ -216,8 +216,8 @@ namespace renvoto
 				{				
 					XDocument doc;
 					// DTDs are refused and external resources are not resolved while reading the
-					// save file.
-					var settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null };
+					// save file. The indentation Store writes is skipped, so only elements are read.
+					var settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null, IgnoreWhitespace = true };
 					using (var reader = XmlReader.Create(SaveFileName, settings))
 					{
 						doc = XDocument.Load(reader);

@@ -1,6 +1,9 @@
+using System;
+using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
-using renvoto;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -16,6 +19,9 @@ namespace renvoto.Tests
         /// <summary>Frames enough for the wipe that every stage change starts with (26 drawn frames).</summary>
         public const int Wipe = 30;
 
+        /// <summary>A stage of one floor, 14 tiles down.</summary>
+        public const string Flat = "#Background=black\n:B=232\n#CurrentY=14\nBBBBBBBBBBBBBBBBBBBB\n";
+
         public static MainForm Start()
         {
             if (MainForm.form != null && !MainForm.form.IsDisposed) MainForm.form.Dispose();
@@ -24,6 +30,15 @@ namespace renvoto.Tests
             form.start();
             Ticks(form, Wipe);
             return form;
+        }
+
+        /// <summary>Runs a stage written as a .stgai file, past its wipe.</summary>
+        public static Stage Run(MainForm form, string stgai)
+        {
+            File.WriteAllText(Path.Combine(Application.StartupPath, "stgs", "test.stgai"), stgai);
+            StageManager.RunStage("test");
+            Ticks(form, Wipe);
+            return StageManager.AvailableStage;
         }
 
         static void Raise(Form form, string method, Keys key)
@@ -36,11 +51,20 @@ namespace renvoto.Tests
 
         public static void Up(Form form, Keys key) { Raise(form, "OnKeyUp", key); }
 
-        /// <summary>Presses and releases a key, with one frame between.</summary>
+        /// <summary>Presses and releases a key, and lets one frame see no key.</summary>
         public static void Press(MainForm form, Keys key)
         {
             Down(form, key);
             form.Tick(false);
+            Up(form, key);
+            Ticks(form, 2);
+        }
+
+        /// <summary>Holds a key for some frames.</summary>
+        public static void Hold(MainForm form, Keys key, int frames)
+        {
+            Down(form, key);
+            Ticks(form, frames);
             Up(form, key);
             form.Tick(false);
         }
@@ -48,6 +72,33 @@ namespace renvoto.Tests
         public static void Ticks(MainForm form, int count)
         {
             for (int i = 0; i < count; i++) form.Tick(false);
+        }
+
+        /// <summary>
+        /// Reads the messages and dialogs on the screen until none is left, taking the given
+        /// choice in each select dialog. Messages show a character every 50 ms, so this waits.
+        /// </summary>
+        public static void Answer(MainForm form, int choice = 0)
+        {
+            var end = DateTime.Now.AddSeconds(20);
+            while (form.Widghets.HasModal && DateTime.Now < end)
+            {
+                for (int i = 0; i < choice; i++) Press(form, Keys.Down);
+                Press(form, Keys.Z);
+                Thread.Sleep(20);
+            }
+            Assert.False(form.Widghets.HasModal);
+        }
+
+        public static T Find<T>() where T : IStageObject
+        {
+            return StageManager.AvailableStage.Items.OfType<T>().FirstOrDefault();
+        }
+
+        /// <summary>Reads a private field of the game.</summary>
+        public static object Field(Type type, object owner, string name)
+        {
+            return type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).GetValue(owner);
         }
     }
 }
