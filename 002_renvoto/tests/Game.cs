@@ -19,6 +19,8 @@ namespace renvoto.Tests
         /// <summary>Frames enough for the wipe that every stage change starts with (26 drawn frames).</summary>
         public const int Wipe = 30;
 
+        static int runs = 0;
+
         /// <summary>A stage of one floor, 14 tiles down.</summary>
         public const string Flat = "#Background=black\n:B=232\n#CurrentY=14\nBBBBBBBBBBBBBBBBBBBB\n";
 
@@ -35,8 +37,10 @@ namespace renvoto.Tests
         /// <summary>Runs a stage written as a .stgai file, past its wipe.</summary>
         public static Stage Run(MainForm form, string stgai)
         {
-            File.WriteAllText(Path.Combine(Application.StartupPath, "stgs", "test.stgai"), stgai);
-            StageManager.RunStage("test");
+            // The game keeps each stage file open, so every run gets a file of its own.
+            string name = "test" + (++runs);
+            File.WriteAllText(Path.Combine(Application.StartupPath, "stgs", name + ".stgai"), stgai);
+            StageManager.RunStage(name);
             Ticks(form, Wipe);
             return StageManager.AvailableStage;
         }
@@ -81,9 +85,13 @@ namespace renvoto.Tests
         public static void Answer(MainForm form, int choice = 0)
         {
             var end = DateTime.Now.AddSeconds(20);
+            var widghets = (System.Collections.Generic.List<IWidghet>)Field(typeof(WidghetsManager), form.Widghets, "widghets");
             while (form.Widghets.HasModal && DateTime.Now < end)
             {
-                for (int i = 0; i < choice; i++) Press(form, Keys.Down);
+                // A select dialog takes keys once it has seen a frame with none pressed.
+                Ticks(form, 2);
+                if (widghets.OfType<SelectDialogWidghet>().Any())
+                    for (int i = 0; i < choice; i++) Press(form, Keys.Down);
                 Press(form, Keys.Z);
                 Thread.Sleep(20);
             }
