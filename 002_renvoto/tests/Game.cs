@@ -45,15 +45,16 @@ namespace renvoto.Tests
             return StageManager.AvailableStage;
         }
 
-        static void Raise(Form form, string method, Keys key)
+        /// <summary>Raises a control's event through its protected On… method.</summary>
+        public static void Raise(Control control, string method, EventArgs args)
         {
-            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(form, new object[] { new KeyEventArgs(key) });
+            control.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(control, new object[] { args });
         }
 
-        public static void Down(Form form, Keys key) { Raise(form, "OnKeyDown", key); }
+        public static void Down(Form form, Keys key) { Raise(form, "OnKeyDown", new KeyEventArgs(key)); }
 
-        public static void Up(Form form, Keys key) { Raise(form, "OnKeyUp", key); }
+        public static void Up(Form form, Keys key) { Raise(form, "OnKeyUp", new KeyEventArgs(key)); }
 
         /// <summary>Presses and releases a key, and lets one frame see no key.</summary>
         public static void Press(MainForm form, Keys key)

@@ -117,24 +117,18 @@ namespace renvoto.Tests
             var picture = (Control)Game.Field(typeof(MainForm), form, "pictureBox1");
             form.Size = new System.Drawing.Size(300, 200);
             Application.DoEvents();
-            Raise(picture, "OnDoubleClick");
+            Game.Raise(picture, "OnDoubleClick", EventArgs.Empty);
             Application.DoEvents();
             Assert.Equal(new System.Drawing.Size(640, 480), picture.Size);
 
             var character = Game.Run(form, Game.Flat).MainCharacter;
-            Raise(form, "OnDeactivate");
+            Game.Raise(form, "OnDeactivate", EventArgs.Empty);
             int y = character.Y;
             Game.Ticks(form, 10);
             Assert.Equal(y, character.Y);
-            Raise(form, "OnActivated");
+            Game.Raise(form, "OnActivated", EventArgs.Empty);
             Game.Ticks(form, 10);
             Assert.True(character.Y > y);
-        }
-
-        static void Raise(Control control, string method)
-        {
-            control.GetType().GetMethod(method, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .Invoke(control, new object[] { EventArgs.Empty });
         }
     }
 }
