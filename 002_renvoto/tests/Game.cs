@@ -93,8 +93,9 @@ namespace renvoto.Tests
                 Ticks(form, 2);
                 if (widghets.OfType<SelectDialogWidghet>().Any())
                     for (int i = 0; i < choice; i++) Press(form, Keys.Down);
+                // A message steps at most once in 50 ms, on whichever frame comes first after that.
+                Thread.Sleep(50);
                 Press(form, Keys.Z);
-                Thread.Sleep(20);
             }
             Assert.False(form.Widghets.HasModal);
         }
