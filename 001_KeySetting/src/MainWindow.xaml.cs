@@ -151,10 +151,12 @@ namespace KeySetting
                 return;
             }
 
-            StreamWriter fp = new StreamWriter(FileName);
+            StreamWriter fp = null;
 
             try
             {
+                // Opened inside the try, so a folder that cannot be written shows the error too.
+                fp = new StreamWriter(FileName);
                 // The line order must match the read order in Window_Loaded, box 1 first.
                 fp.WriteLine(this.winTextBox1.Text);
                 fp.WriteLine(this.winTextBox2.Text);
@@ -169,7 +171,7 @@ namespace KeySetting
             }
             finally
             {
-                fp.Close();
+                if (fp != null) fp.Close();
             }
         }
     }
