@@ -46,8 +46,8 @@ namespace renvoto
 
             if (moveState == state.Stop)
             {
-                // Here states start at count 0 rather than 1; reset to 0 and the limit is set on
-                // that same frame.
+                // Each state sets its limit at count 0. A change of state sets the count to -1, so
+                // the increment at the end of this update makes it 0 for the next state.
                 if (stateCount == 0)
                     stateCountLimit = 100;
                 moveDirection = direction.Null;
@@ -56,7 +56,7 @@ namespace renvoto
                     BombStageObject.Go(new RakusekiBombStageObject(X + rand.Next(-480, 480), 32, owner, this));
                 if (stateCount >= stateCountLimit)
                 {
-                    stateCount = 0;
+                    stateCount = -1;
                     // Chooses the walk direction toward the main character at the end of each
                     // stop.
                     moveState = (X - owner.MainCharacter.X > 0) ? state.WalkLeft : state.WalkRight;
@@ -69,7 +69,7 @@ namespace renvoto
                 moveDirection = direction.Left;
                 if (stateCount >= stateCountLimit)
                 {
-                    stateCount = 0;
+                    stateCount = -1;
                     moveState = state.Stop;
                 }
             }
@@ -80,7 +80,7 @@ namespace renvoto
                 moveDirection = direction.Right;
                 if (stateCount >= stateCountLimit)
                 {
-                    stateCount = 0;
+                    stateCount = -1;
                     moveState = state.Stop;
                 }
             }
@@ -144,9 +144,9 @@ namespace renvoto
             g.DrawImage(ImageManager.Search(name), 0, 0);
 
             g.FillRectangle(Brushes.White, 0, -10, width, 5);
-            g.FillRectangle(new SolidBrush(Color.FromArgb((int)(255 * (1 - (float)hp / (float)DEFAULT_HP)),
-                (int)(255 * (float)hp / 10f), 0)),
-                0, -10, width * (float)hp / 10f, 5);
+            using (Brush bar = new SolidBrush(Color.FromArgb((int)(255 * (1 - (float)hp / (float)DEFAULT_HP)),
+                (int)(255 * (float)hp / 10f), 0)))
+                g.FillRectangle(bar, 0, -10, width * (float)hp / 10f, 5);
         }
 
         //イベント処理

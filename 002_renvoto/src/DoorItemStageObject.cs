@@ -80,8 +80,9 @@ namespace renvoto
                         }
                     }
                     // Cleared even when the player has moved off the door, so leaving cancels the
-                    // transition.
+                    // transition and the door closes again.
                     downKeyPushed = false;
+                    image = ImageManager.Search("923-1");
                 }
             }
             base.Update(keyStatus, out vx, out vy);

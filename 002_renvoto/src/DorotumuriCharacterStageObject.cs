@@ -141,11 +141,11 @@ namespace renvoto
             g.DrawImage(ImageManager.Search(filename), 0, 0);
             g.FillRectangle(Brushes.White, 0, -10, width, 5);
             // The bar width scales with hp. For example, hp 1 of 2 fills half the width.
-            g.FillRectangle(new SolidBrush(Color.FromArgb(
-                (int)(255f * (1 - hp / DEFAULT_HP)),
+            using (Brush bar = new SolidBrush(Color.FromArgb(
+                (int)(255f * (1 - (float)hp / DEFAULT_HP)),
                 (int)(255f * hp / DEFAULT_HP),
-                0)),
-                0, -10, (float)width * (float)hp / (float)DEFAULT_HP, 5);
+                0)))
+                g.FillRectangle(bar, 0, -10, (float)width * (float)hp / (float)DEFAULT_HP, 5);
         }
 
         public override bool EventProc(EventType type, IStageObject sender, CollideDirection direction)

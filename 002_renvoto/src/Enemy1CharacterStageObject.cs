@@ -139,13 +139,13 @@ namespace renvoto
                 g.DrawImage(ImageManager.Search(key), 0, 0);
 
                 g.FillRectangle(Brushes.White, 0, -10, width, 5);
-                // Integer division in the red term. With DEFAULT_HP 2 and hp 1: red 255, green
-                // 127, half width.
-                g.FillRectangle(new SolidBrush(Color.FromArgb(
-                    (int)(255 * (1 - hp / DEFAULT_HP)),
+                // The bar goes from green to red as hp falls. With DEFAULT_HP 2 and hp 1: red 127,
+                // green 127, half width.
+                using (Brush bar = new SolidBrush(Color.FromArgb(
+                    (int)(255 * (1 - (float)hp / DEFAULT_HP)),
                     (int)(255f * hp / DEFAULT_HP),
-                    0)),
-                    0, -10, (float)width * hp / DEFAULT_HP, 5);
+                    0)))
+                    g.FillRectangle(bar, 0, -10, (float)width * hp / DEFAULT_HP, 5);
             }
         }
 

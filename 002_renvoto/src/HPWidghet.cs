@@ -109,6 +109,7 @@ namespace renvoto
                     break;
             }
             g.DrawString("LV"+level.ToString(), f, Brushes.Black, 200, 6);
+            f.Dispose();
         }
     }
 }

@@ -70,16 +70,16 @@ namespace renvoto
 
             g.DrawImage(ImageManager.Search(key), 0, 0);
 
-            // hp / DEFAULT_HP in the red term is integer division. With hp 1: red 255, green 127,
+            // The bar goes from green to red as hp falls. With hp 1: red 127, green 127,
             // half width. With hp 2: red 0, green 255, full width.
             if (hideCount >= 100)
             {
                 g.FillRectangle(Brushes.White, 0, -10, width, 5);
-                g.FillRectangle(new SolidBrush(Color.FromArgb(
-                    (int)(255 * (1 - hp / DEFAULT_HP)),
+                using (Brush bar = new SolidBrush(Color.FromArgb(
+                    (int)(255 * (1 - (float)hp / DEFAULT_HP)),
                     (int)(255f * hp / DEFAULT_HP),
-                    0)),
-                    0, -10, (float)width * hp / DEFAULT_HP, 5);
+                    0)))
+                    g.FillRectangle(bar, 0, -10, (float)width * hp / DEFAULT_HP, 5);
             }
         }
 

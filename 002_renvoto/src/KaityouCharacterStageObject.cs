@@ -141,9 +141,9 @@ namespace renvoto
 
             g.FillRectangle(Brushes.White, 0, -10, width, 5);
             // Width and green use 20 directly; they must stay equal to DEFAULT_HP.
-            g.FillRectangle(new SolidBrush(Color.FromArgb((int)(255 * (1 - (float)hp / (float)(DEFAULT_HP))), 
-                (int)(255 * (float)hp / 20f), 0)),
-                0, -10, width * (float)hp / 20f, 5);
+            using (Brush bar = new SolidBrush(Color.FromArgb((int)(255 * (1 - (float)hp / (float)(DEFAULT_HP))), 
+                (int)(255 * (float)hp / 20f), 0)))
+                g.FillRectangle(bar, 0, -10, width * (float)hp / 20f, 5);
         }
 
         //イベント処理

@@ -421,28 +421,33 @@ namespace renvoto
         public static void PlayEffectSound(String name, bool possible = false)
         {
             string fs = Application.StartupPath + "\\sounds\\" + name;
-            // Already-cached players are found by key; otherwise the .wav file must exist on disk
-            // or the call does nothing.
-            if (!effectSoundPlayerList.ContainsKey(fs))
+            // The queue and the player cache are shared with the sound worker's thread.
+            lock (effectSoundBuf)
             {
-                if (effectSoundPlayerList.ContainsKey(fs + ".wav")) { fs += ".wav"; }
-                else if (File.Exists(fs + ".wav")) { fs += ".wav";  }
-                else return;
-            }
+                // Already-cached players are found by key; otherwise the .wav file must exist on
+                // disk or the call does nothing.
+                if (!effectSoundPlayerList.ContainsKey(fs))
+                {
+                    if (effectSoundPlayerList.ContainsKey(fs + ".wav")) { fs += ".wav"; }
+                    else if (File.Exists(fs + ".wav")) { fs += ".wav";  }
+                    else return;
+                }
 
-            // A priority sound goes to the front of the queue, so it is the one played next.
-            if (possible == true)
-            {
-                effectSoundBuf.Insert(0, fs);
-            }
-            else
-            {
-                effectSoundBuf.Add(fs);
+                // A priority sound goes to the front of the queue, so it is the one played next.
+                if (possible == true)
+                {
+                    effectSoundBuf.Insert(0, fs);
+                }
+                else
+                {
+                    effectSoundBuf.Add(fs);
+                }
             }
         }
 
         private void MainForm_SizeChanged(object sender, EventArgs e)
         {
+            if (gw != null) gw.Dispose();
             gw = pictureBox1.CreateGraphics();
         }
 
@@ -467,13 +472,20 @@ namespace renvoto
 
         /// <summary>
         /// Runs on a worker thread; the queue and player cache are shared with the UI thread
-        /// without locking.
+        /// under a lock on the queue.
         /// </summary>
         private static void backgroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             while (effectSoundBuf.Count > 0)
             {
-                string name = effectSoundBuf[0];
+                string name;
+                lock (effectSoundBuf)
+                {
+                    name = effectSoundBuf[0];
+                    // Only the head entry is played; everything queued with it is dropped, so at
+                    // most one sound per burst plays. Sounds queued while it plays come next.
+                    effectSoundBuf.Clear();
+                }
                 if (effectSoundPlayerList.ContainsKey(name))
                 {
                     effectSoundPlayerList[name].Stop();
@@ -483,12 +495,9 @@ namespace renvoto
                 }
                 else
                 {
-                    effectSoundPlayerList.Add(name, player = new System.Media.SoundPlayer(effectSoundBuf[0]));
+                    lock (effectSoundBuf) effectSoundPlayerList.Add(name, player = new System.Media.SoundPlayer(name));
                     player.PlaySync();
                 }
-                // Only the head entry is played; everything queued before the clear is dropped, so
-                // at most one sound per burst plays.
-                effectSoundBuf.Clear();
             }
         }
     }

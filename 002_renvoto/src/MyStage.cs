@@ -33,9 +33,7 @@ namespace renvoto
             HPWidghet = new HPWidghet((MainCharacterStageObject)MainCharacter);
             MainForm.form.Widghets.Add(HPWidghet);
 
-            // The handler is subscribed twice, so it runs twice per death; Remove on the second
-            // call finds nothing more to remove.
-            Command.OnMainCharacerDiedCommandCalled += new MainCharacterDiedEventHandler(StageCommand_MainCharacterDied);
+            // The HP widget is taken off when the main character dies.
             Command.OnMainCharacerDiedCommandCalled += new MainCharacterDiedEventHandler(StageCommand_MainCharacterDied);
         }
 

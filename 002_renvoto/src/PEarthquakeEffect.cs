@@ -77,7 +77,7 @@ namespace renvoto
 			// outputHeight / inputHeight is integer division, so the bars scale only by whole
 			// multiples. They cover the strip uncovered by the shifted image.
 			output.FillRectangle(Brushes.Black, 0, 0, outputWidth, locY * (outputHeight / inputHeight));
-			output.FillRectangle(Brushes.Black, 0, outputHeight + locY * (outputHeight / inputHeight), outputWidth, -locY);
+			output.FillRectangle(Brushes.Black, 0, outputHeight + locY * (outputHeight / inputHeight), outputWidth, -locY * (outputHeight / inputHeight));
 			
 			if (inputWidth == outputWidth && inputHeight == outputHeight)
 			{

@@ -98,8 +98,9 @@ namespace renvoto
         /// </summary>
         public void Draw(Graphics g, int width, int height)
         {
-            // Image may be null here, which DrawImage does not accept.
-            g.DrawImage(Image, 0, 0, Width, Height);
+            // Without an image there is nothing to draw; DrawImage does not accept null.
+            if (Image != null)
+                g.DrawImage(Image, 0, 0, Width, Height);
         }
 
 

@@ -76,7 +76,8 @@ namespace renvoto
                     fm.Tick(nextTick <= t);
 
                     //処理落ち対策
-                    if (nextTick + (nextTick - t) * 20 <= t)
+                    // More than 20 frames behind: the schedule starts again from now.
+                    if (nextTick + 1000.0 / 60 * 20 <= t)
                     {
                         nextTick = t + 1000.0 / 60;
                     }

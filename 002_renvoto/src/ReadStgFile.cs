@@ -39,10 +39,10 @@ namespace renvoto
                     tmp = sr.ReadLine();
 
                     splStr = tmp.Split(',');
-                    // The header is in pixels and is divided by 32 as integers before the cast. So
-                    // 100 pixels gives 3 columns, and Ceiling does not change the result.
-                    width = (int)Math.Ceiling((decimal)(int.Parse(splStr[0]) / 32)); //横の総数
-                    height = (int)Math.Ceiling((decimal)(int.Parse(splStr[1]) / 32)); //縦の総数
+                    // The header is in pixels and is rounded up to whole 32-pixel tiles. So 100
+                    // pixels gives 4 columns.
+                    width = (int)Math.Ceiling(int.Parse(splStr[0]) / 32m); //横の総数
+                    height = (int)Math.Ceiling(int.Parse(splStr[1]) / 32m); //縦の総数
 
                     //単語定義を行う
                     do
@@ -152,8 +152,8 @@ namespace renvoto
                                 }
                                 if (sprite.Length > 5)
                                 {
-                                    //追加パラメータの読み取り
-                                    param = sprite[5];
+                                    //追加パラメータの読み取り (the rest of the line, commas and all)
+                                    param = string.Join(",", sprite, 5, sprite.Length - 5);
                                 }
 
                                 list.Add(GetStageObjectFromID(chipNum, sprX, sprY, stg, param));
@@ -475,7 +475,9 @@ namespace renvoto
                     // stay visible in the stage.
                     Bitmap com = new Bitmap(renvoto.Properties.Resources.undefined);
                     Graphics g = Graphics.FromImage(com);
-                    g.DrawString(id.ToString(), new Font("MS Gothic", 12), Brushes.Black, new PointF(0, 0));
+                    Font font = new Font("MS Gothic", 12);
+                    g.DrawString(id.ToString(), font, Brushes.Black, new PointF(0, 0));
+                    font.Dispose();
                     g.Dispose();
                     return new NormalBlockStageObject(x, y, com);
                 

@@ -181,7 +181,8 @@ namespace renvoto
 			AvailableStage = null;
 			MainForm.form.Widghets.Clear();
 			
-			Stage tmp = (Stage) Activator.CreateInstance(stage);
+			// A name that no type has gives a null stage, which is refused below.
+			Stage tmp = stage == null ? null : (Stage) Activator.CreateInstance(stage);
 			
 			if (tmp == null)
 			{

@@ -122,6 +122,8 @@ namespace renvoto
             Storyboard ngScr = null;
             string flagName = "";
             string flagValue = "";
+            // The file is closed when the loop ends, or when a line throws.
+            using (sr)
             while (!sr.EndOfStream)
             {
                 string line = sr.ReadLine();

@@ -29,7 +29,6 @@ namespace renvoto
             MainForm.form.Widghets.Add(HPWidghet);
 
             Command.OnMainCharacerDiedCommandCalled += StageCommand_MainCharacterDied;
-            Command.OnMainCharacerDiedCommandCalled += StageCommand_MainCharacterDied;
 
         }
 

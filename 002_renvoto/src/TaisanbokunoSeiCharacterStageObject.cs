@@ -221,8 +221,8 @@ namespace renvoto
             g.DrawImage(ImageManager.Search(filename), 0, 0);
             
             g.FillRectangle(Brushes.White, 0, -10, width, 5);
-            g.FillRectangle(new SolidBrush(Color.FromArgb((int)(255 * (1 - hp / (float)DEFAULT_HP)), (int)(255f * hp / (float)DEFAULT_HP), 0)),
-                0, -10, width * (hp / (float)DEFAULT_HP), 5);
+            using (Brush bar = new SolidBrush(Color.FromArgb((int)(255 * (1 - hp / (float)DEFAULT_HP)), (int)(255f * hp / (float)DEFAULT_HP), 0)))
+                g.FillRectangle(bar, 0, -10, width * (hp / (float)DEFAULT_HP), 5);
         
         }
 

@@ -27,13 +27,15 @@ namespace renvoto
                     // when input is null.
                     if (C.R >= min && C.R < max)
                     {
-                        output.FillRectangle(new SolidBrush(input2.GetPixel(x, y)), x * zoomX, y * zoomY, 5 * zoomX, 5 * zoomY);
+                        using (Brush block = new SolidBrush(input2.GetPixel(x, y)))
+                            output.FillRectangle(block, x * zoomX, y * zoomY, 5 * zoomX, 5 * zoomY);
                     }
                     else
                     {
                         if (input != null)
                         {
-                            output.FillRectangle(new SolidBrush(input.GetPixel(x, y)), x * zoomX, y * zoomY, 5 * zoomX, 5 * zoomY);
+                            using (Brush block = new SolidBrush(input.GetPixel(x, y)))
+                                output.FillRectangle(block, x * zoomX, y * zoomY, 5 * zoomX, 5 * zoomY);
                         }
                     }
                 }

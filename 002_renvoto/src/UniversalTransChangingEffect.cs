@@ -7,6 +7,8 @@ namespace renvoto
     class UniversalTransChangingEffect:IEffect
     {
         int animationCount = 0;
+        // Resources.mask makes a new bitmap on each read, so it is read once.
+        static readonly Bitmap mask = Resources.mask;
 
         public bool IsSleeping
         {
@@ -38,7 +40,7 @@ namespace renvoto
             // The effect advances in Draw, not Update, so progress follows drawn frames. Each draw
             // passes the previous and the new threshold, 10 apart.
             animationCount +=10;
-            UniversalTrans.Trans(null, inputImage, Resources.mask, output, animationCount - 10, animationCount, (float)outputWidth / inputWidth, (float)outputHeight / inputHeight);
+            UniversalTrans.Trans(null, inputImage, mask, output, animationCount - 10, animationCount, (float)outputWidth / inputWidth, (float)outputHeight / inputHeight);
         }
     }
 }

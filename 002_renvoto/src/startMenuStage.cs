@@ -10,6 +10,7 @@ namespace renvoto
     class startMenuStage : Stage
     {
         Font font;
+        Brush disabledBrush = new SolidBrush(Color.FromArgb(128, 0, 0, 0));
         string[] menuElement = { "はじめから", "つづきから", "エディット", "おわり"};
         int selectedElement = 0;
 
@@ -129,7 +130,7 @@ namespace renvoto
             for (int i = 0; i < menuElement.Length; i++)
             {
                 // Continue is drawn half-transparent when no save data exists.
-                Brush brush = (menuElement[i] == "つづきから" && !StageManager.ExistsSaveData) ? new SolidBrush(Color.FromArgb(128, 0, 0, 0)) : Brushes.Black;
+                Brush brush = (menuElement[i] == "つづきから" && !StageManager.ExistsSaveData) ? disabledBrush : Brushes.Black;
                 
 
 

@@ -19,8 +19,6 @@ namespace renvoto.Tests
         /// <summary>Frames enough for the wipe that every stage change starts with (26 drawn frames).</summary>
         public const int Wipe = 30;
 
-        static int runs = 0;
-
         /// <summary>A stage of one floor, 14 tiles down.</summary>
         public const string Flat = "#Background=black\n:B=232\n#CurrentY=14\nBBBBBBBBBBBBBBBBBBBB\n";
 
@@ -37,10 +35,8 @@ namespace renvoto.Tests
         /// <summary>Runs a stage written as a .stgai file, past its wipe.</summary>
         public static Stage Run(MainForm form, string stgai)
         {
-            // The game keeps each stage file open, so every run gets a file of its own.
-            string name = "test" + (++runs);
-            File.WriteAllText(Path.Combine(Application.StartupPath, "stgs", name + ".stgai"), stgai);
-            StageManager.RunStage(name);
+            File.WriteAllText(Path.Combine(Application.StartupPath, "stgs", "test.stgai"), stgai);
+            StageManager.RunStage("test");
             Ticks(form, Wipe);
             return StageManager.AvailableStage;
         }

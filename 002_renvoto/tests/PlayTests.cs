@@ -106,6 +106,20 @@ namespace renvoto.Tests
         }
 
         [Fact]
+        public void TheBearBossDropsRocksWhileItStandsThenWalksForARandomTime()
+        {
+            var form = Game.Start();
+            var stage = Game.Run(form, "#Background=black\n:B=232\n:K=520\n#CurrentY=10\n            K\n#CurrentY=13\nBBBBBBBBBBBBBBBBBBBB\n");
+            ((MainCharacterStageObject)stage.MainCharacter).hp = 100000;
+            var bear = Game.Find<BadBearCharacterStageObject>();
+            for (int i = 0; i < 200 && Game.Field(typeof(BadBearCharacterStageObject), bear, "moveState").ToString() == "Stop"; i++)
+                form.Tick(false);
+            Assert.NotNull(Game.Find<RakusekiBombStageObject>());
+            form.Tick(false);
+            Assert.InRange((int)Game.Field(typeof(BadBearCharacterStageObject), bear, "stateCountLimit"), 500, 1200);
+        }
+
+        [Fact]
         public void SkillRaisesTheLevelAndHitsLowerIt()
         {
             var form = Game.Start();

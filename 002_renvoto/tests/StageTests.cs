@@ -25,6 +25,16 @@ namespace renvoto.Tests
             Game.Ticks(form, Game.Wipe);
             StageManager.AvailableStage.MainCharacter.X = 18 * 32;
             StageManager.AvailableStage.MainCharacter.Y = 13 * 32;
+            // Down opens the door; walking off it before the release closes it again.
+            var door = Game.Find<DoorItemStageObject>();
+            Game.Down(form, Keys.Down);
+            Game.Ticks(form, 2);
+            Assert.Same(ImageManager.Search("923-2"), Game.Field(typeof(ItemStageObject), door, "image"));
+            StageManager.AvailableStage.MainCharacter.X = 10 * 32;
+            Game.Up(form, Keys.Down);
+            Game.Ticks(form, 2);
+            Assert.Same(ImageManager.Search("923-1"), Game.Field(typeof(ItemStageObject), door, "image"));
+            StageManager.AvailableStage.MainCharacter.X = 18 * 32;
             Game.Press(form, Keys.Down);
             Game.Ticks(form, 2);
             Assert.IsType<CentralSquareStageNow>(StageManager.AvailableStage);

@@ -18,6 +18,8 @@ namespace renvoto.Tests
                 + ":R=999:Flag,ready,\n|FlagIf:yes\n|OKStage:mori-ie1\n"
                 + "#CurrentY=13\n Q R    A\nBBBBBBBBBB\n");
             Assert.True(form.Widghets.HasModal);
+            // A picture widget without a picture draws nothing.
+            new PictureWidghet(20, 231).Draw(System.Drawing.Graphics.FromImage(new System.Drawing.Bitmap(64, 64)), 64, 64);
             Game.Answer(form);
             Assert.Equal(1, StageManager.CurrentDataSet.GetInt("yes"));
             Assert.Equal(0, StageManager.CurrentDataSet.GetInt("no"));
@@ -44,6 +46,8 @@ namespace renvoto.Tests
             var form = Game.Start();
             var stage = Game.Run(form, "#Background=black\n#MainCharacterLocationX=100\n#MainCharacterLocationY=high\n"
                 + ":B=232\n#CurrentY=14\n#CurrentX=2\nB?B\n");
+            // The stage has closed its file: it can be written again.
+            File.AppendAllText(Path.Combine(Application.StartupPath, "stgs", "test.stgai"), "'\n");
             Assert.Equal(100, stage.MainCharacter.X);
             Assert.Equal(new[] { 64, 128 }, stage.Items.OfType<FreeBlockStageObject>().Where(b => b.Y == 14 * 32).Select(b => b.X));
             string text = debug.Controls["textBox1"].Text;
@@ -72,6 +76,13 @@ namespace renvoto.Tests
             Assert.Equal(new[] { 35, 4 }, new[] { items[2].X, items[2].Y });
             Assert.Contains("param:oops", debug.Controls["textBox1"].Text);
             Assert.Null(ReadStgFile.ReadStageFile(Path.Combine(Application.StartupPath, "stgs", "none.stage"), out width, out height, StageManager.AvailableStage));
+
+            // A size in pixels is rounded up to whole tiles, and a door takes a stage and a place.
+            File.WriteAllText(path, "70,40\n\nB=232\n\n  B\n B\n\n923:_,0,0,0,0,laboNow,400,64\n");
+            items = ReadStgFile.ReadStageFile(path, out width, out height, StageManager.AvailableStage).ToList();
+            Assert.Equal(new[] { 3, 2 }, new[] { width, height });
+            Assert.Equal(new[] { 64, 32 }, items.OfType<FreeBlockStageObject>().Select(b => b.X));
+            Assert.Equal(400, Game.Field(typeof(DoorItemStageObject), Assert.Single(items.OfType<DoorItemStageObject>()), "nextX"));
             debug.Close();
         }
 
