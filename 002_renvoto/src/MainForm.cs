@@ -292,18 +292,18 @@ namespace renvoto
             }
         }
 
-        WidghetsManager es;
+        WidghetsManager widghets;
         public WidghetsManager Widghets
         {
-            get { return es; }
-            private set { es = value; }
+            get { return widghets; }
+            private set { widghets = value; }
         }
 
-        EffectsManager et;
+        EffectsManager effects;
         public EffectsManager Effects
         {
-            get { return et; }
-            private set { et = value; }
+            get { return effects; }
+            private set { effects = value; }
         }
 
         /// <summary>

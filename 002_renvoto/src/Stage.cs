@@ -16,20 +16,20 @@ namespace renvoto
 		/// </summary>
 		protected List<IStageObject> stageObjects;
 		
-		private bool br;
+		private bool isLake;
 		public bool IsLake 
 		{
 	get
 	{
-		return br;
+		return isLake;
 	}
 	protected set
 	{
-		br = value;
+		isLake = value;
 	}
 }
 		
-		private CharacterStageObject bs;
+		private CharacterStageObject mainCharacter;
 		
 		/// <summary>
 		/// プレイヤーキャラクタ
@@ -38,11 +38,11 @@ namespace renvoto
 		{
 	get
 	{
-		return bs;
+		return mainCharacter;
 	}
 	protected set
 	{
-		bs = value;
+		mainCharacter = value;
 	}
 }
 		
@@ -251,16 +251,16 @@ namespace renvoto
 			}
 		}
 		
-		private StageCommand bt = null; /// <summary>ステージコマンド。どこから発動しても使える処理</summary>
+		private StageCommand command = null; /// <summary>ステージコマンド。どこから発動しても使える処理</summary>
 		public StageCommand Command
 		{
 			get
 			{
-				return bt;
+				return command;
 			}
 			private set
 			{
-				bt = value;
+				command = value;
 			}
 		}
 		

@@ -11,29 +11,29 @@ namespace renvoto
 	/// </summary>
 	static class StageManager
 	{
-		private static Stage ca = null; /// <summary>現在のステージ</summary>
+		private static Stage availableStage = null; /// <summary>現在のステージ</summary>
 		public static Stage AvailableStage
 		{
 			get
 			{
-				return ca;
+				return availableStage;
 			}
 			private set
 			{
-				ca = value;
+				availableStage = value;
 			}
 		}
 		
-		private static SaveData cb;
+		private static SaveData currentDataSet;
 		/// <summary>
 		/// プレイアブルデータ。ステージの変更やゲームオーバー時とかにリセットされる
 		/// </summary>
 		public static SaveData CurrentDataSet {
 			get {
-				return cb;
+				return currentDataSet;
 			}
 			private set {
-				cb = value;
+				currentDataSet = value;
 			}
 		}
 		

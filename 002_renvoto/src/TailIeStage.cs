@@ -6,12 +6,12 @@ namespace renvoto
 {
     class TailIeStage : ScrollableStage
     {
-        HPWidghet cp;
+        HPWidghet hpWidghet;
 
         public HPWidghet HPWidghet
         {
-            get { return cp; }
-            private set { cp = value; }
+            get { return hpWidghet; }
+            private set { hpWidghet = value; }
         }
 
         public TailIeStage()
