@@ -136,10 +136,9 @@ namespace renvoto
 		{
 			Clean();
 			var fpath = Application.StartupPath + @"\stgs\" + stage + ".stgai";
-			var etc = System.IO.File.Exists(fpath);
 			// A stgs\<name>.stgai file takes precedence over a class of the same name. aiName is
 			// kept so Store can write the file name back.
-			if(etc)
+			if(File.Exists(fpath))
 			{
 				AvailableStage = null;
 				MainForm.form.Widghets.Clear();
@@ -224,19 +223,19 @@ namespace renvoto
 						doc = XDocument.Load(reader);
 					}
 					
-					var techno = doc.Element("savedata");
-					var NewDataSet = new SaveData();
+					var root = doc.Element("savedata");
+					var newDataSet = new SaveData();
 					
-					string type = techno.Element("stage").Value;
-					int posX = int.Parse(techno.Element("X").Value);
-					int posY = int.Parse(techno.Element("Y").Value);
+					string type = root.Element("stage").Value;
+					int posX = int.Parse(root.Element("X").Value);
+					int posY = int.Parse(root.Element("Y").Value);
 					
 					// Game data sits in a savedata element nested inside the root savedata
 					// element.
-					NewDataSet.Deserialize(techno.Element("savedata"));
-					NewDataSet.Debug(); //デバッグ用
+					newDataSet.Deserialize(root.Element("savedata"));
+					newDataSet.Debug(); //デバッグ用
 					
-					CurrentDataSet = NewDataSet;
+					CurrentDataSet = newDataSet;
 					
 					RunStage(type, posX, posY);
 					return true;
@@ -275,8 +274,6 @@ namespace renvoto
 				// The full type name is written so that Load's Type.GetType can resolve it.
 				type = AvailableStage.GetType().ToString();
 			}
-			
-			XNamespace ns = "http://savedata.example/ns/";
 			
 			var x = new XElement("savedata",
 			                     new XElement("stage", type),
