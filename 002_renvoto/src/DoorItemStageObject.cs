@@ -49,7 +49,7 @@ namespace renvoto
         {
             // The door opens when Down is pressed, but the stage switches only when Down is
             // released while still on the door.
-            if ((keyStatus & 8) != 0)
+            if ((keyStatus & KEY_DOWN) != 0)
             {
                 foreach (IStageObject t in owner.GetCollidedStageObjects(this))
                 {

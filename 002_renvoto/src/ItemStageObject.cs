@@ -176,9 +176,8 @@ namespace renvoto
         public override void Update(int keyStatus, out int vx, out int vy)
         {
             base.Update(keyStatus, out vx, out vy);
-            // Bit 0x08 is treated as the down key; releasing it re-arms DownKey commands (edge
-            // trigger, not level).
-            if ((keyStatus & 0x08) == 0)
+            // Releasing the down key re-arms DownKey commands (edge trigger, not level).
+            if ((keyStatus & KEY_DOWN) == 0)
                 downKeyPushed = false;
 
             foreach (var j in commandList)
@@ -199,7 +198,7 @@ namespace renvoto
                         case CommandTiming.DownKey:
                             // Runs for every collided main character and clears the key state so
                             // the same press is not handled again elsewhere.
-                            if ((keyStatus & 0x08) != 0 && downKeyPushed == false)
+                            if ((keyStatus & KEY_DOWN) != 0 && downKeyPushed == false)
                             {
                                 foreach (var k in owner.GetCollidedStageObjects(this))
                                 {
@@ -279,7 +278,7 @@ namespace renvoto
         public override void Update(int keyStatus, out int vx, out int vy)
         {
             // Level-triggered: the board's story runs on every update while down is held over it.
-            if ((keyStatus & 0x08) != 0 )
+            if ((keyStatus & KEY_DOWN) != 0 )
             {
                 foreach (var j in owner.GetCollidedStageObjects(this))
                 {

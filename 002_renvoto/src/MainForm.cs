@@ -43,8 +43,8 @@ namespace renvoto
         bool killed = false;
 
         /// <summary>
-        /// Bit values match the masks used in KeyDown/KeyUp and the literal 8 (Down) tested by
-        /// stage items.
+        /// The bits of the key status that KeyDown and KeyUp keep and that the stage, its objects
+        /// and the widgets test.
         /// </summary>
         public enum KEYBOARD {
 
@@ -135,12 +135,12 @@ namespace renvoto
         void MainForm_KeyDown(object sender, KeyEventArgs e)
         {
             // Only one bit changes per event; keys not bound here leave the state untouched.
-            if (e.KeyCode == KEY_UP) keyStatusBack |= 1;
-            else if (e.KeyCode == KEY_DN) keyStatusBack |= 8;
-            else if (e.KeyCode == KEY_R) keyStatusBack |= 2;
-            else if (e.KeyCode == KEY_L) keyStatusBack |= 4;
-            else if (e.KeyCode == KEY_Z) keyStatusBack |= 16;
-            else if (e.KeyCode == KEY_X) keyStatusBack |= 32;
+            if (e.KeyCode == KEY_UP) keyStatusBack |= (int)KEYBOARD.Up;
+            else if (e.KeyCode == KEY_DN) keyStatusBack |= (int)KEYBOARD.Down;
+            else if (e.KeyCode == KEY_R) keyStatusBack |= (int)KEYBOARD.Right;
+            else if (e.KeyCode == KEY_L) keyStatusBack |= (int)KEYBOARD.Left;
+            else if (e.KeyCode == KEY_Z) keyStatusBack |= (int)KEYBOARD.Z;
+            else if (e.KeyCode == KEY_X) keyStatusBack |= (int)KEYBOARD.X;
             // Presses take effect immediately, but releases wait for the next Tick, so a tap
             // shorter than one frame is still seen.
             keyStatus = keyStatusBack;
@@ -153,12 +153,12 @@ namespace renvoto
         /// <param name="e"></param>
         void MainForm_KeyUp(object sender, KeyEventArgs e)
         {
-            if (e.KeyCode == KEY_UP) keyStatusBack &= ~1;
-            else if (e.KeyCode == KEY_DN) keyStatusBack &= ~8;
-            else if (e.KeyCode == KEY_R) keyStatusBack &= ~2;
-            else if (e.KeyCode == KEY_L) keyStatusBack &= ~4;
-            else if (e.KeyCode == KEY_Z) keyStatusBack &= ~16;
-            else if (e.KeyCode == KEY_X) keyStatusBack &= ~32;
+            if (e.KeyCode == KEY_UP) keyStatusBack &= ~(int)KEYBOARD.Up;
+            else if (e.KeyCode == KEY_DN) keyStatusBack &= ~(int)KEYBOARD.Down;
+            else if (e.KeyCode == KEY_R) keyStatusBack &= ~(int)KEYBOARD.Right;
+            else if (e.KeyCode == KEY_L) keyStatusBack &= ~(int)KEYBOARD.Left;
+            else if (e.KeyCode == KEY_Z) keyStatusBack &= ~(int)KEYBOARD.Z;
+            else if (e.KeyCode == KEY_X) keyStatusBack &= ~(int)KEYBOARD.X;
             else if (e.KeyCode == Keys.Escape)
             {
                 // Exit (Escapeキー押下時)

@@ -104,9 +104,9 @@ namespace renvoto
                 {
                     if (isEndOfLine)
                     {
-                        // Key bit 16 confirms the line. animIndex then steps past the '\n', so the
+                        // Z confirms the line. animIndex then steps past the '\n', so the
                         // next line starts showing.
-                        if ((keyStatus & 16) != 0)
+                        if ((keyStatus & (int)MainForm.KEYBOARD.Z) != 0)
                         {
                             this.isEndOfLine = false;
                             animIndex++;

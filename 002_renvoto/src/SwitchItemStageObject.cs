@@ -26,7 +26,7 @@ namespace renvoto
 
         public override void Update(int keyStatus, out int vx, out int vy)
         {
-            if ((keyStatus & 8) != 0)
+            if ((keyStatus & KEY_DOWN) != 0)
             {
                 foreach (IStageObject t in owner.GetCollidedStageObjects(this))
                 {

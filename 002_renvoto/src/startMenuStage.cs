@@ -28,22 +28,19 @@ namespace renvoto
             MainForm.PlaySound("006");
         }
 
-        /// <summary>
-        /// Bit 8 is down, 1 is up, 16 is Z.
-        /// </summary>
         public override void Update(int keyStatus)
         {
-            if ((keyStatus & 8) != 0)
+            if ((keyStatus & (int)MainForm.KEYBOARD.Down) != 0)
                 keyPressTime_Down++;
             else
                 keyPressTime_Down = 0;
 
-            if ((keyStatus & 1) != 0)
+            if ((keyStatus & (int)MainForm.KEYBOARD.Up) != 0)
                 keyPressTime_Up++;
             else
                 keyPressTime_Up = 0;
 
-            if ((keyStatus & 16) != 0)
+            if ((keyStatus & (int)MainForm.KEYBOARD.Z) != 0)
                 keyPressTime_Z++;
             else
                 keyPressTime_Z = 0;
