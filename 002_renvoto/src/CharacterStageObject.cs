@@ -17,7 +17,7 @@ namespace renvoto
         protected const int KEY_LEFT = (int)MainForm.KEYBOARD.Left;
         protected const int KEY_RIGHT = (int)MainForm.KEYBOARD.Right;
         protected const int KEY_Z = (int)MainForm.KEYBOARD.Z;
-        protected const int KEY_SPACE = (int)MainForm.KEYBOARD.X;
+        protected const int KEY_X = (int)MainForm.KEYBOARD.X;
         protected double speedX = 0;
         protected double speedY = 0;
 

@@ -187,9 +187,9 @@ namespace renvoto
 			if(speedX < -moveSpeedMax) speedX = -moveSpeedMax;
 
 			//ジャンプ
-			if ((keyStatus & KEY_SPACE) != 0) {
+			if ((keyStatus & KEY_X) != 0) {
 				// The jump starts only while grounded and after the key has been released since
-				// the last jump, so holding Space does not bounce.
+				// the last jump, so holding X does not bounce.
 				if(this.isSet && !jumpKeyPushed){
 					//ジャンプ
 					speedY = -(int)(jumpPower / 2);
