@@ -117,8 +117,8 @@ namespace renvoto
             g.FillRectangle(Brushes.White, 0, -10, width, 5);
             // The bar width is hp/2 of the full width, for HP 2. The red part is 0 for hp 2, 127 for
             // hp 1 and 255 for hp 0.
-            using (Brush bar = new SolidBrush(Color.FromArgb((int)(255 * (1 - hp / 2f)), (int)(255 * hp / 2f), 0)))
-                g.FillRectangle(bar, 0, -10, width * hp / 2f, 5);
+            using (Brush bar = new SolidBrush(Color.FromArgb((int)(255 * (1 - hp / (float)DEFAULT_HP)), (int)(255 * hp / (float)DEFAULT_HP), 0)))
+                g.FillRectangle(bar, 0, -10, width * hp / (float)DEFAULT_HP, 5);
         }
 
         public override bool EventProc(EventType type, IStageObject sender, CollideDirection direction)

@@ -131,8 +131,8 @@ namespace renvoto
             g.FillRectangle(Brushes.White, 0, -10, width, 5);
             // Bar colour fades from green at full hp to red at zero; hp below zero would give a
             // negative colour component, which Color.FromArgb rejects.
-            g.FillRectangle(new SolidBrush(Color.FromArgb((int)(255 * (1 - hp / (float)DEFAULT_HP)), (int)(255 * hp / (float)5), 0)),
-                0, -10, width * (hp / (float)5), 5);
+            g.FillRectangle(new SolidBrush(Color.FromArgb((int)(255 * (1 - hp / (float)DEFAULT_HP)), (int)(255 * hp / (float)DEFAULT_HP), 0)),
+                0, -10, width * (hp / (float)DEFAULT_HP), 5);
         
         }
 

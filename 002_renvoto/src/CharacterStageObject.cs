@@ -239,9 +239,9 @@ namespace renvoto
             g.FillRectangle(Brushes.White, 0, -10, width, 5);
             // Bar colour shifts green to red by hp/2; at hp 1 the colour is (127,127,0) and the
             // bar is half width. hp below 0 would make a negative colour component.
-            using (Brush bar = new SolidBrush(Color.FromArgb((int)(255 * (1 - (float)hp / (float)(2.0))), 
-                (int)(255 * (float)hp / 2f), 0)))
-                g.FillRectangle(bar, 0, -10, width * (float)hp / 2f, 5);
+            using (Brush bar = new SolidBrush(Color.FromArgb((int)(255 * (1 - (float)hp / DEFAULT_HP)), 
+                (int)(255 * (float)hp / DEFAULT_HP), 0)))
+                g.FillRectangle(bar, 0, -10, width * (float)hp / DEFAULT_HP, 5);
         }
 
         //イベント処理

@@ -145,7 +145,7 @@ namespace renvoto
                 (int)(255f * (1 - (float)hp / DEFAULT_HP)),
                 (int)(255f * hp / DEFAULT_HP),
                 0)))
-                g.FillRectangle(bar, 0, -10, (float)width * (float)hp / (float)DEFAULT_HP, 5);
+                g.FillRectangle(bar, 0, -10, (float)width * hp / DEFAULT_HP, 5);
         }
 
         public override bool EventProc(EventType type, IStageObject sender, CollideDirection direction)

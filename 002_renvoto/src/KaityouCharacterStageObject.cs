@@ -140,10 +140,9 @@ namespace renvoto
             g.DrawImage(ImageManager.Search(name), 0, 0);
 
             g.FillRectangle(Brushes.White, 0, -10, width, 5);
-            // Width and green use 20 directly; they must stay equal to DEFAULT_HP.
-            using (Brush bar = new SolidBrush(Color.FromArgb((int)(255 * (1 - (float)hp / (float)(DEFAULT_HP))), 
-                (int)(255 * (float)hp / 20f), 0)))
-                g.FillRectangle(bar, 0, -10, width * (float)hp / 20f, 5);
+            using (Brush bar = new SolidBrush(Color.FromArgb((int)(255 * (1 - (float)hp / DEFAULT_HP)), 
+                (int)(255 * (float)hp / DEFAULT_HP), 0)))
+                g.FillRectangle(bar, 0, -10, width * (float)hp / DEFAULT_HP, 5);
         }
 
         //イベント処理
