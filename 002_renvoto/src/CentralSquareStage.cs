@@ -75,7 +75,7 @@ namespace renvoto
                 new SelectStoryBoard(
                     "時を超えるのか?", //タイトル
                     400, //幅
-                    SCROLL_LOCATION_MAX, //X位置
+                    150, //X位置
                     230, //Y位置
                     140, //文字数
                     new ExecuteStoryBoard<int>(i => StageManager.RunStage(typeof(CentralSquareStagePast), 1600 + 160, 16 * 26, null), 0), //過去
@@ -96,7 +96,7 @@ namespace renvoto
                 new SelectStoryBoard(
                     "覚悟はいいか？", //タイトル
                     400, //幅
-                    SCROLL_LOCATION_MAX, //X位置
+                    150, //X位置
                     230, //Y位置
                     140, //文字数
                     new Storyboard( //はい
@@ -166,7 +166,7 @@ namespace renvoto
                 new SelectStoryBoard(
                     "このエリー島を救ってくれないか?", //タイトル
                     400, //幅
-                    SCROLL_LOCATION_MAX, //X位置
+                    150, //X位置
                     230, //Y位置
                     140, //文字数
                     new Storyboard( //はい
