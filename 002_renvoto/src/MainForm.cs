@@ -384,7 +384,7 @@ namespace renvoto
         /// <summary>
         /// サウンドを流します。
         /// </summary>
-        /// <param name="fs"></param>
+        /// <param name="name"></param>
         public static void PlaySound(String name)
         {
             // An empty name stops the background music instead of playing.
@@ -417,8 +417,8 @@ namespace renvoto
         /// <summary>
         /// 効果音を流します。
         /// </summary>
-        /// <param name="fs"></param>
-        public static void PlayEffectSound(String name, bool possible = false)
+        /// <param name="name"></param>
+        public static void PlayEffectSound(String name, bool priority = false)
         {
             string fs = Application.StartupPath + "\\sounds\\" + name;
             // The queue and the player cache are shared with the sound worker's thread.
@@ -434,7 +434,7 @@ namespace renvoto
                 }
 
                 // A priority sound goes to the front of the queue, so it is the one played next.
-                if (possible == true)
+                if (priority)
                 {
                     effectSoundBuf.Insert(0, fs);
                 }
