@@ -22,7 +22,7 @@ namespace renvoto
         /// <returns></returns>
         public static IEnumerable<IStageObject> ReadStageFile(string fname, out int width, out int height, Stage stg)
         {
-            string tmp = "";
+            string line = "";
             string[] splStr;
             List<IStageObject> list = new List<IStageObject>();
 
@@ -36,9 +36,9 @@ namespace renvoto
                 // characters per grid row; then placement lines "id:_,col,row[,dx,dy[,param]]".
                 using (StreamReader sr = new StreamReader(fname))
                 {
-                    tmp = sr.ReadLine();
+                    line = sr.ReadLine();
 
-                    splStr = tmp.Split(',');
+                    splStr = line.Split(',');
                     // The header is in pixels and is rounded up to whole 32-pixel tiles. So 100
                     // pixels gives 4 columns.
                     width = (int)Math.Ceiling(int.Parse(splStr[0]) / 32m); //横の総数
@@ -47,15 +47,15 @@ namespace renvoto
                     //単語定義を行う
                     do
                     {
-                        tmp = sr.ReadLine();
-                    } while (tmp == "");
+                        line = sr.ReadLine();
+                    } while (line == "");
 
                     // Each definition maps one character to a block id. A repeated character makes
                     // Add throw ArgumentException, which is not caught here.
                     Dictionary<char, int> wordDefinition = new Dictionary<char, int>();
                     do
                     {
-                        splStr = tmp.Split('=');
+                        splStr = line.Split('=');
 
                         //文字定義の左辺は必ず１文字である
                         if (splStr[0].Length != 1)
@@ -69,24 +69,24 @@ namespace renvoto
                         // not caught here either.
                         wordDefinition.Add(splStr[0][0], int.Parse(splStr[1]));
 
-                        tmp = sr.ReadLine();
-                    } while (tmp != null && tmp != "");
+                        line = sr.ReadLine();
+                    } while (line != null && line != "");
 
                     //次の空行を取る
                     do
                     {
-                        tmp = sr.ReadLine();
-                    } while (tmp == "");
+                        line = sr.ReadLine();
+                    } while (line == "");
 
                     //ブロック設置を行う
                     for (int y = 0; y < height; y++)
                     {
-                        if (tmp != null)
+                        if (line != null)
                         {
-                            for (int x = 0; x < tmp.Length; x++)
+                            for (int x = 0; x < line.Length; x++)
                             {
                                 //1行に書かれているブロック配列の文字を解釈する
-                                char c = tmp[x];
+                                char c = line[x];
                                 int chipNum = -1;
                                 
                                 //読み取った文字とブロック番号の対応を取る
@@ -112,24 +112,24 @@ namespace renvoto
                         }
                         // This read happens for every row index, including the one skipped for
                         // null.
-                        tmp = sr.ReadLine();
+                        line = sr.ReadLine();
                     }
 
                     //次の空行を取る
                     do
                     {
-                        tmp = sr.ReadLine();
-                    } while (tmp == "");
+                        line = sr.ReadLine();
+                    } while (line == "");
 
 
                     //リソース設置を行う
-                    if (tmp != null)
+                    if (line != null)
                     {
                         do
                         {
                             // Lines without ':' are skipped. The first comma field after ':' is
                             // not used.
-                            splStr = tmp.Split(':');
+                            splStr = line.Split(':');
 
                             //1行に書かれているスプライト文字列を解釈する
                             if (splStr.Length > 1)
@@ -158,8 +158,8 @@ namespace renvoto
 
                                 list.Add(GetStageObjectFromID(chipNum, sprX, sprY, stg, param));
                             }
-                            tmp = sr.ReadLine();
-                        } while (tmp != null && tmp != "");
+                            line = sr.ReadLine();
+                        } while (line != null && line != "");
                     }
                 }
 

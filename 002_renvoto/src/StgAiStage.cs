@@ -113,7 +113,7 @@ namespace renvoto
             int currentX = 0;
             StreamReader sr = new StreamReader(aiFileName);
             Dictionary<char, int> chars = new Dictionary<char, int>();
-            Dictionary<char, string> temp = new Dictionary<char, string>();
+            Dictionary<char, string> symbolParams = new Dictionary<char, string>();
             Dictionary<char, string> flags = new Dictionary<char, string>();
             Dictionary<char, Storyboard> script = new Dictionary<char, Storyboard>();
             char scriptName = new char();
@@ -325,10 +325,10 @@ namespace renvoto
                         if (currentScript != null)
                         {
                             // Closing a script registers the symbol with ID 999 and stores the
-                            // flag value as its temp argument. Add throws if the same symbol
+                            // flag value as its parameter. Add throws if the same symbol
                             // character is defined twice.
                             chars.Add(scriptName, 999);
-                            temp.Add(scriptName, flagValue);
+                            symbolParams.Add(scriptName, flagValue);
                             if (flagName != "")
                                 flags.Add(scriptName, flagName);
                             script.Add(scriptName, currentScript);
@@ -483,7 +483,7 @@ namespace renvoto
                                             // Add throws if the same symbol character is defined
                                             // again.
                                             chars.Add(name[0], value);
-                                            temp.Add(name[0], arg);
+                                            symbolParams.Add(name[0], arg);
                                             if (arg2 != "")
                                                 flags.Add(name[0], arg2);
                                         }
@@ -524,7 +524,7 @@ namespace renvoto
                                         {
                                             stgobj = ReadStgFile.GetStageObjectFromID(value, x * 32, currentY * 32,
                                                  this,
-                                                 temp.ContainsKey(c) ? temp[c] : ""
+                                                 symbolParams.ContainsKey(c) ? symbolParams[c] : ""
                                                 );
                                         }
                                         catch (Exception)
@@ -537,10 +537,10 @@ namespace renvoto
                                         if (stgobj is CommandableItemStageObject)
                                         {
 
-                                            // The temp argument must be "timing,arg,x". An unknown
+                                            // The parameter must be "timing,arg,x". An unknown
                                             // timing name falls back to Now. script[c] is only
                                             // present for symbols with ID 999.
-                                            string[] array = temp[c].Split(',');
+                                            string[] array = symbolParams[c].Split(',');
 
                                             if (array.Length == 3)
                                             {
@@ -670,7 +670,7 @@ namespace renvoto
                 // dictionary. The order comes from Keys.
                 IStageObject obj = flaggedStageObjects.Keys.ToList<IStageObject>()[i];
                 string val = flaggedStageObjects[obj];
-                bool out_ = true;
+                bool conditionsMet = true;
 
                 // Conditions joined by "&" must all hold. "!name" holds when the flag is 0 or
                 // below.
@@ -683,13 +683,13 @@ namespace renvoto
 
                     if ((StageManager.CurrentDataSet.GetInt(flagname) > 0) == invert)
                     {
-                        out_ = false;
+                        conditionsMet = false;
                     }
                 }
 
                 // The object is only added or removed when its state changes, so it is never added
                 // twice.
-                if (out_)
+                if (conditionsMet)
                 {
                     if (!Contains(obj))
                         Add(obj);
