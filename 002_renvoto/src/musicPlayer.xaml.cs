@@ -119,10 +119,7 @@ namespace renvoto
             set { this.repeat = value; } 
         }
 
-        /// <summary>
-        /// This returns ScrubbingEnabled.
-        /// </summary>
-        public bool ScrubbingEnded
+        public bool ScrubbingEnabled
         {
             get
             {
