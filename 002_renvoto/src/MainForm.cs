@@ -89,9 +89,7 @@ namespace renvoto
                 // just the bad one.
                 try
                 {
-                    string l = sr.ReadLine();
-                    int n = int.Parse(l);
-                    KEY_UP = (Keys)n;
+                    KEY_UP = (Keys)int.Parse(sr.ReadLine());
                     KEY_DN = (Keys)int.Parse(sr.ReadLine());
                     KEY_L = (Keys)int.Parse(sr.ReadLine());
                     KEY_R = (Keys)int.Parse(sr.ReadLine());
@@ -321,8 +319,7 @@ namespace renvoto
             // effects advance.
             bool isModalWidghetOrEffect = Widghets.HasModal || Effects.HasModal;
             if(!isModalWidghetOrEffect) 
-                StageManager.AvailableStage.Update(
-                    isModalWidghetOrEffect ? 0 : keyStatus);
+                StageManager.AvailableStage.Update(keyStatus);
             Widghets.Update(keyStatus, isModalWidghetOrEffect);
             Effects.Update();   
 
@@ -378,8 +375,6 @@ namespace renvoto
         {
             form.killed = true;
         }
-
-        static SoundPlayer player = null;
 
         /// <summary>
         /// サウンドを流します。
@@ -495,7 +490,8 @@ namespace renvoto
                 }
                 else
                 {
-                    lock (effectSoundBuf) effectSoundPlayerList.Add(name, player = new System.Media.SoundPlayer(name));
+                    var player = new SoundPlayer(name);
+                    lock (effectSoundBuf) effectSoundPlayerList.Add(name, player);
                     player.PlaySync();
                 }
             }
