@@ -336,17 +336,15 @@ namespace renvoto
             // The background is drawn a second time 2560 to the right so the wrap jump shows no
             // seam.
             g.DrawImage(ImageManager.Search(background), -ScrollX + 16 * 160, -ScrollY);
-            IStageObject item;
-            foreach (IStageObject s in this.Items)
+            foreach (IStageObject item in this.Items)
             {
-                item = (IStageObject)s;
                 // Objects wholly outside the view rectangle are culled before drawing.
                 if (item.X + item.Width < ScrollX) continue;
                 if (item.Y + item.Height < ScrollY) continue;
                 if (item.X > ScrollX + width) continue;
                 if (item.Y > ScrollY + height) continue;
                 g.ResetTransform();
-                g.TranslateTransform((float)item.X - (float)ScrollX, (float)item.Y - (float)ScrollY);
+                g.TranslateTransform(item.X - ScrollX, item.Y - ScrollY);
                 item.Draw(g, item.Width, item.Height);
             }
         }

@@ -29,9 +29,7 @@ namespace renvoto
                 {
                     try
                     {
-                        string fn_ = System.IO.Path.GetFileName(fn);
-                        Bitmap bitmap = new Bitmap(fn);
-                        buf.Add(fn_, bitmap);
+                        buf.Add(System.IO.Path.GetFileName(fn), new Bitmap(fn));
                     }catch(Exception)
                     {
                         // Unreadable files are skipped, and the rest still load.

@@ -170,7 +170,7 @@ namespace renvoto
         {
             // Flag commands start disabled and arm only once the flag is seen at 0 or below, so a
             // flag already set on creation does not fire.
-            commandList.Add(new aCommand { arg = arg, timing = timing, cmd = cmd, enabled = (timing == CommandTiming.Flag ? false : true)});
+            commandList.Add(new aCommand { arg = arg, timing = timing, cmd = cmd, enabled = timing != CommandTiming.Flag});
         }
 
         public override void Update(int keyStatus, out int vx, out int vy)

@@ -93,7 +93,7 @@ namespace renvoto
                 if (stateCount < 400 && stateCount % 8 == 0)
                     BombStageObject.Go(new ShockWaveBombStageObject(X + Width / 2, 
                         Y + Height / 2 + rand.Next(-240, 240), owner, 
-                        this, owner.MainCharacter.X - X > 0 ? true : false));
+                        this, owner.MainCharacter.X - X > 0));
                 if (stateCount >= stateCountLimit)
                 {
                     stateCount = 0;

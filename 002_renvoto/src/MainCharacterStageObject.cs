@@ -192,7 +192,7 @@ namespace renvoto
 				// the last jump, so holding X does not bounce.
 				if(this.isSet && !jumpKeyPushed){
 					//ジャンプ
-					speedY = -(int)(jumpPower / 2);
+					speedY = -(jumpPower / 2);
 					jumpCount = 0;
 					jumpKeyPushed = true;
 					MainForm.PlayEffectSound("jump",false);
@@ -202,7 +202,7 @@ namespace renvoto
 						// Holding the key adds up to 10 more steps of jumpPower/2/10, so the total
 						// lift is about twice the initial kick. Example at level 1: -6 at once,
 						// then -0.6 a frame for 10 frames, about -12 in all.
-						speedY -= ((int)(jumpPower / 2))/JUMP_POWER_ADDTIME;
+						speedY -= (jumpPower / 2)/JUMP_POWER_ADDTIME;
 						jumpCount++;
 					}
 				}
@@ -269,7 +269,7 @@ namespace renvoto
 			animationCount++;
 			if(animationCount >= 40) animationCount = 0;
 
-			g.DrawImage((Image)ImageManager.Search(picNamePrefix),0,0);
+			g.DrawImage(ImageManager.Search(picNamePrefix),0,0);
 		}
 
 		public override bool EventProc(EventType type, IStageObject sender, CollideDirection direction)
@@ -337,16 +337,16 @@ namespace renvoto
 				// Outside the "lastfighting" mode, the player gets a Continue / Back to menu
 				// choice.
 				if(StageManager.CurrentDataSet.GetInt("lastfighting") == 0){
-					IStoryboard b;
+					SelectStoryBoard b;
 					
 					b = new SelectStoryBoard("コンティニューしますか？"
 					                         ,400,150,230,140
 					                         ,null,null,"はい","いいえ");
-					((SelectStoryBoard)b).OnStoryEnded += delegate(IStoryboard storybord){
-						if(((SelectStoryBoard)storybord).Result == 0){
+					b.OnStoryEnded += delegate(IStoryboard storyboard){
+						if(((SelectStoryBoard)storyboard).Result == 0){
 							hp = max_hp;
 							StageManager.Continue();
-						}else if(((SelectStoryBoard)storybord).Result == 1){
+						}else if(((SelectStoryBoard)storyboard).Result == 1){
 							StageManager.RunStage(typeof(startMenuStage),-1,-1,null);
 						}
 					};
@@ -361,17 +361,17 @@ namespace renvoto
 					sb.Run();
 				}else{
 					StoryEndedEventHandler g = null;
-					IStoryboard b;
+					SelectStoryBoard b;
 					int new_character_number = 31;
 					
 					b = new SelectStoryBoard("もう一度チャレンジしますか？"
 					                         ,400,150,230,140
 					                         ,null,null,"チャレンジする","コンティニューする");
-					((SelectStoryBoard)b).OnStoryEnded += delegate(IStoryboard storybord){
+					b.OnStoryEnded += delegate(IStoryboard storyboard){
 						hp = max_hp;
-						if(((SelectStoryBoard)storybord).Result == 1){
+						if(((SelectStoryBoard)storyboard).Result == 1){
 							StageManager.Continue();
-						}else if(((SelectStoryBoard)storybord).Result == 0){
+						}else if(((SelectStoryBoard)storyboard).Result == 0){
 							StageManager.RunStage("lastbattle7",-1,-1,null);
 							StageManager.CurrentDataSet.Set("lfdead31",0);
 							StageManager.CurrentDataSet.Set("lfdead32",0);
@@ -392,16 +392,16 @@ namespace renvoto
 					   	StageManager.CurrentDataSet.GetInt("lfdead32") == 0 ||
 					   	StageManager.CurrentDataSet.GetInt("lfdead33") == 0 ||
 					   	StageManager.CurrentDataSet.GetInt("lfdead34") == 0){
-						IStoryboard c;
+						SelectStoryBoard c;
 						c = new SelectStoryBoard("も う だ め だ ・ ・ ・ 。\nあ と は 頼 ん だ ・ ・ ・\n"
 					                         ,400,150,230,140
 					                         ,null,null,"次の仲間へ");
-						g = delegate(IStoryboard storybord){
+						g = delegate(IStoryboard storyboard){
 							hp = max_hp;
 							StageManager.RunStage("lastbattle7",-1,-1,null);
 							character_number = new_character_number;
 						};
-						((SelectStoryBoard)c).OnStoryEnded += g;
+						c.OnStoryEnded += g;
 						sb = new Storyboard(c);
 					}else{
 						sb = new Storyboard(new MessageStoryBoard("全 滅 し て し ま っ た ・ ・ ・ ・ 。\n"),b);

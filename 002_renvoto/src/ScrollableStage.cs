@@ -95,8 +95,8 @@ namespace renvoto
             double destinationScrollY = mainCharacterY - height / 2;
 
             //滑らかに移動する
-            ScrollX += (int)((destinationScrollX - ScrollX) * (double)0.05);
-            ScrollY += (int)((destinationScrollY - ScrollY) * (double)0.05);
+            ScrollX += (int)((destinationScrollX - ScrollX) * 0.05);
+            ScrollY += (int)((destinationScrollY - ScrollY) * 0.05);
 
             if (ScrollX > (destinationScrollX + SCROLL_LOCATION_MAX)) ScrollX = (int)destinationScrollX + SCROLL_LOCATION_MAX;
             if (ScrollX < (destinationScrollX - SCROLL_LOCATION_MAX)) ScrollX = (int)destinationScrollX - SCROLL_LOCATION_MAX;

@@ -332,8 +332,8 @@ namespace renvoto
 			// Movement is split into num unit steps so fast objects cannot pass through thin
 			// blocks. For example, vx=6, vy=-3 gives num=6, dx=1, dy=-0.5.
 			var num = Math.Max(px, py);
-			double dx = (double) vx / (double) num;
-			double dy = (double) vy / (double) num;
+			double dx = (double) vx / num;
+			double dy = (double) vy / num;
 			double x = obj.X, y = obj.Y;
 			
 			
@@ -434,8 +434,7 @@ namespace renvoto
 					{
 						// Solidity comes from CanCrash. An object with CanCrash false is reported
 						// as mounted.
-						var r = new collidedRecord(){To = item, IsMounted = !isSolidObject(item) };
-						yield return r;
+						yield return new collidedRecord(){To = item, IsMounted = !isSolidObject(item) };
 					}
 				}
 			}

@@ -668,7 +668,7 @@ namespace renvoto
             {
                 // Keys are copied on every pass because Add and Remove change the stage, not this
                 // dictionary. The order comes from Keys.
-                IStageObject obj = flaggedStageObjects.Keys.ToList<IStageObject>()[i];
+                IStageObject obj = flaggedStageObjects.Keys.ToList()[i];
                 string val = flaggedStageObjects[obj];
                 bool conditionsMet = true;
 

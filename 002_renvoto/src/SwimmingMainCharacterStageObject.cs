@@ -63,7 +63,7 @@ namespace renvoto
 			animationCount++;
 			if(animationCount >= 40) animationCount = 0;
 
-			g.DrawImage((Image)ImageManager.Search(picNamePrefix),0,0);
+			g.DrawImage(ImageManager.Search(picNamePrefix),0,0);
 		}
 
 		#endregion

@@ -52,12 +52,10 @@ namespace renvoto {
         /// <param name="onlyModal">モーダル枠のみかどうか</param>
         public void Update(int keyStatus, bool onlyModal)
         {
-            IWidghet item;
             // Iterates over a snapshot so a widget's Update may add or remove widgets without
             // invalidating the enumeration.
-            foreach (var it in widghets.ToArray())
+            foreach (var item in widghets.ToArray())
             {
-                item = it;
                 // Skips widgets removed earlier in this same pass, possibly by another widget's
                 // Update or by the end event.
                 if (widghets.Contains(item))
