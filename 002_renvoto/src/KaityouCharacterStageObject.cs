@@ -60,9 +60,9 @@ namespace renvoto
                     stateCountLimit = 500;
                 if (stateCount == 1 || stateCount == 201)
                 {
-                    // Two volleys, at counts 1 and 201, each of DEFAULT_HP (20) tornadoes within
+                    // Two volleys, at counts 1 and 201, each of 20 tornadoes within
                     // ±480 by ±240 of the boss.
-                    for (int i = 0; i < DEFAULT_HP; i++)
+                    for (int i = 0; i < 20; i++)
                         BombStageObject.Go(new TornadoBombStageObject(X + rand.Next(-480, 480), Y + rand.Next(-240, 240),
                             owner, this, 200));
                 }

@@ -93,7 +93,7 @@ namespace renvoto
 			get{
                  switch(level) {
                     case 1: return 30;
-                    case 2: return SKILL_MAX_LEVEL1;
+                    case 2: return 50;
                     case 3: return DEFAULT_HP_MAX;
 					default:
 						return 30;
