@@ -321,8 +321,8 @@ namespace renvoto
 
 			CollideDirection d = CollideDirection.NoCollided;
 			
-			bool br = false;
-			bool bd = false;
+			bool blockedX = false;
+			bool blockedY = false;
 			
 			var results = new List<collidedRecord>();
 			
@@ -341,10 +341,10 @@ namespace renvoto
 			double v = (int)Math.Abs(dx) + 2;
 			
 			// The loop stops early once both axes are blocked.
-			for (int i = 0; i < num && (!br || !bd); i ++)
+			for (int i = 0; i < num && (!blockedX || !blockedY); i ++)
 			{
 				//横
-				if(!br && dx != 0)
+				if(!blockedX && dx != 0)
 				{
 					x += dx;
 					
@@ -362,7 +362,7 @@ namespace renvoto
 								if (isCollided(obj, x, y, out il)) {
 									
 									y += v * 2;
-									br = true;
+									blockedX = true;
 									
 									// Ceiling(x - dx) undoes the blocking step, leaving the object
 									// just outside the obstacle.
@@ -375,7 +375,7 @@ namespace renvoto
 						}
 						else
 						{
-							br = true;
+							blockedX = true;
 							
 							x = Math.Ceiling(x - dx);
 						}
@@ -385,14 +385,14 @@ namespace renvoto
 					results.AddRange(items);
 				}
 				//縦
-				if(!bd && dy != 0)
+				if(!blockedY && dy != 0)
 				{
 					y += dy;
 					
 					if( isCollided(obj, x, y, out items) )
 					{				
 						y = Math.Ceiling(y - dy);
-						bd = true;
+						blockedY = true;
 						d |= (dy > 0 ? CollideDirection.Down : CollideDirection.Up);
 					}
 					results.AddRange(items);
