@@ -16,7 +16,7 @@ namespace renvoto
         /// Shared by all save points; stores the game, then plays the given effect sound ahead of
         /// any queued ones.
         /// </summary>
-        static Action<string> ev = (s) =>{
+        static Action<string> storeAndPlay = (s) =>{
             StageManager.Store();
             MainForm.PlayEffectSound(s, true);
         };
@@ -32,7 +32,7 @@ namespace renvoto
             int sh = 140;
             var playResultBoard = new Storyboard(
                 new ExecuteStoryBoard<string>(
-                    ev, "saved"),
+                    storeAndPlay, "saved"),
                 new MessageStoryBoard("セーブしました。     ")
                 );
 
