@@ -28,7 +28,7 @@ namespace renvoto
 			picture = ImageManager.Search("871");
 		}
 
-		#region ICollideProcesser メンバ
+		#region IStageObject メンバ
 
 		public override bool EventProc(EventType type, IStageObject sender, CollideDirection direction)
 		{
