@@ -88,7 +88,7 @@ namespace renvoto
             {
                 g.FillRectangle(Brushes.White, 72, 60, width - 72 - 4 - 4, 6);
                 // At width 272 the inner bar is 190 px, so exp 50 of next 100 fills 95 px.
-                g.FillRectangle(Brushes.Orange, 73, 61, (float)exp / (float)next_exp * (width - 72 - 4 - 4 - 1 - 1), 4);
+                g.FillRectangle(Brushes.Orange, 73, 61, (float)exp / next_exp * (width - 72 - 4 - 4 - 1 - 1), 4);
                 g.DrawString("EXP", f, Brushes.Black, 72, 40);
             }
             else
